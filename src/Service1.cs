@@ -1,0 +1,38 @@
+using Velvirex.Bluetooth;
+using System.ServiceProcess;
+
+namespace QuavaTor
+{
+    public partial class Service : ServiceBase
+    {
+        public Service()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Lets Main run the service logic outside the service control manager; OnStart ignores the
+        /// "0" argument.
+        /// </summary>
+        public void Start()
+        {
+            string[] argv = new string[] { "0" };
+            this.OnStart(argv);
+        }
+
+        public void Stop()
+        {
+            this.OnStop();
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            BleDiscoveryService.Instance.InitStartSocketServer();
+        }
+
+        protected override void OnStop()
+        {
+            BleDiscoveryService.Instance.StopSocketServer();
+        }
+    }
+}
