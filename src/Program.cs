@@ -86,6 +86,7 @@ namespace QuavaTor
             Thread thread = new Thread(new ThreadStart(ThreadDeviceNotify));
             thread.Start();
             service.Start();
+            new Thread(new ThreadStart(LoopGetPhonelist)).Start();
             // Nothing sets this event, so the main thread blocks here for the life of the process.
             AutoResetEvent autoResetEvent = new AutoResetEvent(false);
             while (true)

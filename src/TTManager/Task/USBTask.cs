@@ -1,0 +1,6 @@
+namespace TTManager.Task
+{
+    public class USBTask
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace TTManager
+{
+    /// <summary>
+    /// The connection state handed to ITaskHandler.ChangeConnectState.
+    /// </summary>
+    public enum TaskState
+    {
+    }
+}
