@@ -17,6 +17,8 @@ namespace QuavaTor.Tests
         {
             Directory.CreateDirectory(temp);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", ProgramRun.Registry);
+            Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
+            Environment.SetEnvironmentVariable("QUAVATOR_BASE_URL", "http://127.0.0.1:" + ProgramRun.PhonelistPort + "/");
         }
 
         public void Dispose()
