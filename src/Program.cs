@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.ServiceProcess;
 using System.Threading;
 using Velvirex.Framework.Moduel;
 using Velvirex.Helper;
@@ -14,10 +15,15 @@ namespace QuavaTor
     static class Program
     {
         /// <summary>
-        /// One Service instance that Main drives directly instead of through ServiceBase.Run.
+        /// One Service instance that Main drives directly, or through ServiceBase.Run when the service
+        /// control manager starts the program.
         /// </summary>
         static Service service = new Service();
         private static String phonelistJsonPath;
+        /// <summary>
+        /// Keeps the power callback's delegate alive while the native side holds its pointer.
+        /// </summary>
+        private static DeviceNotifyCallbackRoutine deviceNotifyCallback = DeviceNotifyCallback;
         /// <summary>
         /// Version sent with each phone list request; 0 asks for the full list.
         /// </summary>
@@ -85,8 +91,18 @@ namespace QuavaTor
             // starts.
             Thread thread = new Thread(new ThreadStart(ThreadDeviceNotify));
             thread.Start();
-            service.Start();
             new Thread(new ThreadStart(LoopGetPhonelist)).Start();
+            if (!Environment.UserInteractive)
+            {
+                // Started by the service control manager, which calls OnStart and OnStop; the
+                // process ends when the service stops. Without one, Run returns at once.
+                ServiceBase.Run(service);
+                if (service.Started)
+                {
+                    Environment.Exit(0);
+                }
+            }
+            service.Start();
             // Nothing sets this event, so the main thread blocks here for the life of the process.
             AutoResetEvent autoResetEvent = new AutoResetEvent(false);
             while (true)
@@ -98,7 +114,7 @@ namespace QuavaTor
         {
             IntPtr recipient = new IntPtr();
             DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS devicenotify = new DEVICE_NOTIFY_SUBSCRIBE_PARAMETERS();
-            devicenotify.Callback = DeviceNotifyCallback;
+            devicenotify.Callback = deviceNotifyCallback;
             devicenotify.Context = IntPtr.Zero;
             IntPtr recip = Marshal.AllocHGlobal(Marshal.SizeOf(devicenotify));
             Marshal.StructureToPtr(devicenotify, recip, false);

@@ -20,6 +20,11 @@ namespace QuavaTor
             this.OnStart(argv);
         }
 
+        /// <summary>
+        /// Whether OnStart has run, from Start or from the service control manager.
+        /// </summary>
+        public bool Started { get; private set; }
+
         public void Stop()
         {
             this.OnStop();
@@ -27,6 +32,7 @@ namespace QuavaTor
 
         protected override void OnStart(string[] args)
         {
+            Started = true;
             BleDiscoveryService.Instance.InitStartSocketServer();
         }
 

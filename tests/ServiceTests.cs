@@ -41,6 +41,23 @@ namespace QuavaTor.Tests
         }
 
         [Fact]
+        public void ServiceManagerStartsTheServiceAndItsStopEndsTheProcess()
+        {
+            string lockFile = Path.Combine(Path.GetTempPath(), "QuavaTorService.lock");
+            File.Delete(lockFile);
+            string arguments = "/usr/lib/mono/4.5/mono-service.exe -l:" + lockFile + " " + Path.Combine(ProgramRun.Dir, "QuavaTor.exe");
+            using (ProgramRun run = new ProgramRun(Path.Combine(ProgramRun.Dir, "QuavaTor"), arguments, "MONO_IOMAP=all"))
+            {
+                run.WaitFor("advertising started");
+                new ProgramRun("kill", "-TERM " + run.Process.Id).Process.WaitForExit();
+                Assert.True(run.Process.WaitForExit(10000));
+                run.Process.WaitForExit(); // lets the last output lines arrive
+                Assert.Equal(0, run.Process.ExitCode);
+                Assert.Contains("socket server stopped", run.Output);
+            }
+        }
+
+        [Fact]
         public void ServiceStartOpensTheSocketServerAndStopClosesIt()
         {
             TextWriter console = Console.Out;
